@@ -506,9 +506,9 @@ public class AdManager : SingletonMonoBehaviour<AdManager>
             {
                 result = true;
             }
-            else if (m_hlInterface.loading_fb_pop_switch == 1 &&
-                _facebookImp.isInterstitialLoaded &&
-                ServiceConfig.IsOverSea)
+            else if (ServiceConfig.IsOverSea &&
+                m_hlInterface.loading_fb_pop_switch == 1 &&
+                _facebookImp.isInterstitialLoaded)
             {
                 result = true;
             }
@@ -533,15 +533,15 @@ public class AdManager : SingletonMonoBehaviour<AdManager>
         {
             _adBUSpash.showInterstitial = true;
         }
-        else if (m_hlInterface.loading_fb_pop_switch == 1 &&
-                _facebookImp.isInterstitialLoaded &&
-                ServiceConfig.IsOverSea)
+        else if (ServiceConfig.IsOverSea &&
+                m_hlInterface.loading_fb_pop_switch == 1 &&
+                _facebookImp.isInterstitialLoaded)
         {
             _facebookImp.showInterstitial = true;
         }
-        else if (m_hlInterface.loading_tencent_pop_switch == 1 &&
-                _adGDTImp.isInterstitialLoaded &&
-                !ServiceConfig.IsOverSea)
+        else if (!ServiceConfig.IsOverSea &&
+                m_hlInterface.loading_tencent_pop_switch == 1 &&
+                _adGDTImp.isInterstitialLoaded)
         {
             _adGDTImp.showInterstitial = true;
         }

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using UnityEngine.Advertisements;
 /// <summary>
 /// The interstitial setter does nothing and isInterstitialLoaded is always false, so callers never
 /// show a Unity Ads interstitial through this class.

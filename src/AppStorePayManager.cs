@@ -63,10 +63,12 @@ public  class AppStorePayManager : SingletonMonoBehaviour<AppStorePayManager>
         Debug.Log("purchase :" + productName);
         // Hidden again by the bought, transaction-failed and restore-failed handlers.
         RoundPopup.Show();
+        IOSInAppPurchaseManager.instance.buyProduct(productName);
     }
 
     public void RestorePurchases()
     {
+        IOSInAppPurchaseManager.instance.restorePurchases();
     }
 
     void onProductBought(CEvent e)

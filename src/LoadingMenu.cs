@@ -9,6 +9,14 @@ public class LoadingMenu : MonoBehaviour
     public string sceneName = "GameMenu";
     bool isGo = false;
 
+    void Start()
+    {
+        if (InterfaceManager.Instance != null)
+        {
+            InterfaceManager.Instance.onInterfaceFinish += HandleonInterfaceFinish;
+        }
+    }
+
     void HandleonInterfaceFinish(EvlanixInterface obj)
     {
         // The menu opens 3 seconds after the interface finishes.

@@ -16,6 +16,8 @@ public class PublicCanvas : SingletonMonoBehaviour<PublicCanvas> {
 
 	public LightShakePopup lightShakePopup;
 
+	public TipPanel tipPanel;
+
 	public static bool IsNoNetWork;
 
 	private float nonetworkTime;

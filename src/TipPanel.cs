@@ -41,5 +41,9 @@ public class TipPanel : MonoBehaviour {
 
 	public static void Show(string content, float delayTime = 2f)
 	{
+		if(PublicCanvas.Instance != null)
+		{
+			PublicCanvas.Instance.tipPanel.ToShow(content, delayTime);
+		}
 	}
 }

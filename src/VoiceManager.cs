@@ -1,5 +1,4 @@
 using UnityEngine;
-using Oblador.Dirigible.Android;
 using Oblador.Template;
 
 public class VoiceManager : SingletonMonoBehaviour<VoiceManager> {

@@ -1,0 +1,9 @@
+/// <summary>
+/// What AdManager asks of every ad network.
+/// </summary>
+public interface AdInterface
+{
+    bool showBanner { get; set; }
+    bool showInterstitial { get; set; }
+    bool isInterstitialLoaded { get; }
+}
