@@ -10,16 +10,14 @@ using Xunit;
 
 public abstract class World
 {
-    static readonly object server = StartServer();
-
-    static object StartServer()
+    static World()
     {
         var listener = new TcpListener(IPAddress.Loopback, 0);
         listener.Start();
         int port = ((IPEndPoint)listener.LocalEndpoint).Port;
         listener.Stop();
         HttpClient.DefaultProxy = new WebProxy("http://127.0.0.1:" + port);
-        return Servers.App.Start(port);
+        Servers.App.Start(port);
     }
 
     protected World()

@@ -383,12 +383,19 @@ namespace UnityEngine
                 for (Type t = pair.Key.GetType(); t != typeof(Component) && t != typeof(Behaviour) && t != typeof(MonoBehaviour); t = t.BaseType)
                 {
                     foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                        f.SetValue(pair.Value, Remap(f.GetValue(pair.Key), map));
+                        if (Serialized(f)) f.SetValue(pair.Value, Remap(f.GetValue(pair.Key), map));
                 }
                 if (pair.Value is Behaviour nb) nb.enabled = ((Behaviour)pair.Key).enabled;
             }
             if (copy.activeInHierarchy) ActivationChanged(copy, true);
             return copy;
+        }
+
+        /// <summary>What Unity copies: public or [SerializeField] fields, but no delegates or listeners added at run time.</summary>
+        static bool Serialized(FieldInfo f)
+        {
+            return (f.IsPublic || f.IsDefined(typeof(SerializeField))) && !f.IsDefined(typeof(NonSerializedAttribute))
+                && !typeof(Delegate).IsAssignableFrom(f.FieldType) && !typeof(Events.UnityEvent).IsAssignableFrom(f.FieldType);
         }
 
         static object Remap(object value, Dictionary<Object, Object> map)
