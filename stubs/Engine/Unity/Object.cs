@@ -19,13 +19,12 @@ namespace UnityEngine
         public static implicit operator bool(Object o) { return !IsNull(o); }
         public override string ToString() { return name + " (" + GetType().Name + ")"; }
 
-        public static void Destroy(Object obj, float t = 0f) { Host.Destroy(obj); }
+        public static void Destroy(Object obj) { Host.Destroy(obj); }
         public static void DontDestroyOnLoad(Object target)
         {
             GameObject go = target as GameObject ?? (target as Component)?.gameObject;
             if (go != null) go.transform.root.gameObject.keep = true;
         }
-        public static Object Instantiate(Object original) { return Instantiate(original, null); }
         public static T Instantiate<T>(T original, Transform parent) where T : Object
         {
             GameObject go = original as GameObject ?? (original as Component).gameObject;
@@ -139,7 +138,6 @@ namespace UnityEngine
         public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
         public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
         public T GetComponentInParent<T>() { return gameObject.GetComponentInParent<T>(); }
-        public void SendMessage(string methodName, object value = null) { gameObject.SendMessage(methodName, value); }
     }
 
     public class Behaviour : Component
@@ -164,9 +162,7 @@ namespace UnityEngine
         internal List<Host.Routine> routines = new List<Host.Routine>();
 
         public Coroutine StartCoroutine(IEnumerator routine) { return Host.StartCoroutine(this, routine); }
-        public void StopAllCoroutines() { routines.Clear(); }
         public void Invoke(string methodName, float time) { Host.AddInvoke(this, methodName, time); }
-        public void CancelInvoke() { Host.invokes.RemoveAll(i => i.target == this); }
     }
 
     public class Transform : Component, IEnumerable
@@ -200,19 +196,12 @@ namespace UnityEngine
         }
 
         public Transform root { get { return parentValue == null ? this : parentValue.root; } }
-        public int childCount { get { return children.Count; } }
-        public Transform GetChild(int index) { return children[index]; }
         public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
 
         public Vector3 localEulerAngles
         {
             get { return localRotation.eulerAngles; }
             set { localRotation = Quaternion.Euler(value); }
-        }
-        public Vector3 eulerAngles
-        {
-            get { return rotation.eulerAngles; }
-            set { rotation = Quaternion.Euler(value); }
         }
         public Vector3 lossyScale { get { return parentValue == null ? localScale : Vector3.Scale(parentValue.lossyScale, localScale); } }
         public Quaternion rotation

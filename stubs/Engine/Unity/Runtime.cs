@@ -66,7 +66,6 @@ namespace UnityEngine
         class Store
         {
             public Dictionary<string, int> ints { get; set; } = new Dictionary<string, int>();
-            public Dictionary<string, float> floats { get; set; } = new Dictionary<string, float>();
             public Dictionary<string, string> strings { get; set; } = new Dictionary<string, string>();
         }
         static readonly string file = Path.Combine(AppContext.BaseDirectory, "PlayerPrefs.json");
@@ -74,17 +73,13 @@ namespace UnityEngine
 
         public static int GetInt(string key, int defaultValue = 0) { return store.ints.TryGetValue(key, out int v) ? v : defaultValue; }
         public static void SetInt(string key, int value) { Remove(key); store.ints[key] = value; }
-        public static float GetFloat(string key, float defaultValue = 0f) { return store.floats.TryGetValue(key, out float v) ? v : defaultValue; }
-        public static void SetFloat(string key, float value) { Remove(key); store.floats[key] = value; }
         public static string GetString(string key, string defaultValue = "") { return store.strings.TryGetValue(key, out string v) ? v : defaultValue; }
         public static void SetString(string key, string value) { Remove(key); store.strings[key] = value; }
-        public static bool HasKey(string key) { return store.ints.ContainsKey(key) || store.floats.ContainsKey(key) || store.strings.ContainsKey(key); }
         public static void DeleteAll() { store = new Store(); }
         public static void Save() { File.WriteAllText(file, JsonSerializer.Serialize(store)); }
         static void Remove(string key)
         {
             store.ints.Remove(key);
-            store.floats.Remove(key);
             store.strings.Remove(key);
         }
     }
@@ -173,12 +168,11 @@ namespace UnityEngine
 
     public class AudioSource : Behaviour
     {
-        public AudioClip clip;
         public bool isPlaying { get; private set; }
         public void Play()
         {
             isPlaying = true;
-            Debug.Log("Audio play: " + name + (clip != null ? " " + clip.name : ""));
+            Debug.Log("Audio play: " + name);
         }
         public void Stop() { isPlaying = false; }
         public void PlayOneShot(AudioClip clip) { Debug.Log("Audio one shot: " + (clip != null ? clip.name : "none")); }
