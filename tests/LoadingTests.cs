@@ -34,4 +34,20 @@ public class LoadingTests : World
         Host.Run(0.2f);
         Assert.Equal("GameMenu", Host.LoadedScenes.Single());
     }
+
+    [Fact]
+    public void FailedRequestsRaiseNothingAndShowNothing()
+    {
+        LoadingScene.Build();
+        InterfaceManager.Instance.interfaceUrl += "-missing";
+        PopupManager.Instance.lookupUrl += "-missing";
+        bool raised = false;
+        InterfaceManager.Instance.onInterfaceFinish += i => raised = true;
+        Host.Run(4f);
+        Assert.False(raised);
+        Assert.Empty(Host.LoadedScenes);
+        PopupManager.Instance.ShowUpdate();
+        Host.Run(1f);
+        Assert.False(PublicCanvas.Instance.popUpTwoButtonPanel.gameObject.activeSelf);
+    }
 }
