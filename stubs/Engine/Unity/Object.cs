@@ -56,7 +56,6 @@ namespace UnityEngine
             if (scene) Host.scene.Add(this);
         }
 
-        public GameObject gameObject { get { return this; } }
         public bool activeSelf { get { return activeSelfValue; } }
         public bool activeInHierarchy
         {
