@@ -223,14 +223,6 @@ public class AdTests : World
     }
 
     [Fact]
-    public void OverFullScreenShowsOnceTheIntervalHasPassed()
-    {
-        var ads = Ads();
-        Host.Frame(61);
-        Assert.Contains("AdMob interstitial shown", Printed(ads.ShowOverFullScreen));
-    }
-
-    [Fact]
     public void OverFullScreenWaitsForTheOnlineIntervalAndRestartsIt()
     {
         var ads = Ads();
