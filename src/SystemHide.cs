@@ -9,7 +9,8 @@ public class SystemHide : MonoBehaviour
     void Start()
     {
         // Evaluated once at Start; hiding deactivates the whole object.
-        if (androidHide)
+        if ((androidHide && Application.platform == RuntimePlatform.Android) ||
+            (iosHide && Application.platform == RuntimePlatform.IPhonePlayer))
         {
             gameObject.SetActive(false);
         }

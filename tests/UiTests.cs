@@ -322,16 +322,27 @@ public class UiTests : World
     }
 
     [Fact]
-    public void ObjectsHideOnAndroidUnderReviewOrWhenTheirNameExists()
+    public void ObjectsHideOnTheirPlatformUnderReviewOrWhenTheirNameExists()
     {
-        var system = LoadingScene.Add<SystemHide>(null, "System");
-        system.androidHide = true;
+        Application.platform = RuntimePlatform.Android;
+        var android = LoadingScene.Add<SystemHide>(null, "Android");
+        android.androidHide = true;
+        var ios = LoadingScene.Add<SystemHide>(null, "Ios");
+        ios.iosHide = true;
         InterfaceManager.IsFakeGame = true;
         var fake = LoadingScene.Add<FakeHide>(null, "Fake");
         var first = LoadingScene.Add<RemoveIfExist>(null, "UiTests.RemoveIfExist");
         var second = LoadingScene.Add<RemoveIfExist>(null, "UiTests.RemoveIfExist");
         Host.Frame();
-        Assert.False(system.gameObject.activeSelf || fake.gameObject.activeSelf);
+        Assert.False(android.gameObject.activeSelf || fake.gameObject.activeSelf);
+        Assert.True(ios.gameObject.activeSelf);
+        Application.platform = RuntimePlatform.IPhonePlayer;
+        android = LoadingScene.Add<SystemHide>(null, "Android");
+        android.androidHide = true;
+        ios = LoadingScene.Add<SystemHide>(null, "Ios");
+        ios.iosHide = true;
+        Host.Frame();
+        Assert.True(android.gameObject.activeSelf && !ios.gameObject.activeSelf);
         Assert.True(first && !second);
     }
 
