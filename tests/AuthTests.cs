@@ -63,6 +63,11 @@ public class AuthTests : World
         Assert.Null(GameObject.Find("Tour_ForceAuthPanel(Clone)"));
         Assert.False(AuthMgr.ins.IsCanBuy);
         Assert.Null(GameObject.Find("PopuPanel(Clone)"));
+        string prefs = Path.Combine(AppContext.BaseDirectory, "PlayerPrefs.json"); // what the next start reads
+        File.Delete(prefs);
+        Application.Quit();
+        Host.Frame();
+        Assert.Contains("1990-03-07", File.ReadAllText(prefs));
     }
 
     [Fact]

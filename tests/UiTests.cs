@@ -258,6 +258,10 @@ public class UiTests : World
         Host.Frame(0.1f);
         Host.Frame(0.25f);
         Assert.Equal(0, Z(back), 2);
+        scale.gameObject.SetActive(false);
+        var held = scale.transform.localScale;
+        Host.Frame(0.25f);
+        Assert.Equal(held, scale.transform.localScale);
     }
 
     [Fact]

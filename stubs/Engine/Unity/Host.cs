@@ -137,6 +137,7 @@ namespace UnityEngine
             if (quitRequested)
             {
                 Broadcast("OnApplicationQuit");
+                PlayerPrefs.Save();
                 Quitted = true;
                 Debug.Log("Application quit");
             }
@@ -250,7 +251,6 @@ namespace UnityEngine
         {
             foreach (var g in Hierarchy(go))
             {
-                if (!g.activeSelf) continue;
                 foreach (var b in g.components.OfType<MonoBehaviour>().ToList())
                 {
                     if (b.destroyed) continue;
@@ -271,8 +271,10 @@ namespace UnityEngine
         static IEnumerable<GameObject> Hierarchy(GameObject go)
         {
             yield return go;
+            // The object itself changes; below it, an inactive child keeps its part of the tree out.
             foreach (var c in go.transform.children.ToList())
-                foreach (var g in Hierarchy(c.gameObject)) yield return g;
+                if (c.gameObject.activeSelf)
+                    foreach (var g in Hierarchy(c.gameObject)) yield return g;
         }
 
         internal static void Destroy(Object obj)
