@@ -472,8 +472,9 @@ public class AdManager : SingletonMonoBehaviour<AdManager>
     {
         get
         {
-            // Returns false until remote config arrives, before any implementation is read.
-            if (m_hlInterface == null)
+            // Returns false until remote config arrives, and under review, before any
+            // implementation is read.
+            if (m_hlInterface == null || m_hlInterface.market_reviwed_status == 0)
             {
                 return false;
             }
@@ -523,6 +524,11 @@ public class AdManager : SingletonMonoBehaviour<AdManager>
     /// </summary>
     public void ShowSplashInterstitial()
     {
+        // Under review there is only the dummy: nothing shows.
+        if (m_hlInterface.market_reviwed_status == 0)
+        {
+            return;
+        }
         if (m_hlInterface.loading_admob_pop_switch == 1 &&
                 _admobImp.isInterstitialLoaded)
         {
@@ -549,6 +555,10 @@ public class AdManager : SingletonMonoBehaviour<AdManager>
 
     public void ShowButtonInterstitial(string positionTag)
     {
+        if (m_hlInterface.market_reviwed_status == 0)
+        {
+            return;
+        }
         if (m_hlInterface.button_left_pop_switch == 1 &&
                 _adHLImpl.isInterstitialButtonLoaded)
         {
@@ -620,8 +630,8 @@ public class AdManager : SingletonMonoBehaviour<AdManager>
     {
         this.m_hlInterface = hlInterface;
         // While the review status is 0, every slot gets one shared dummy and no real networks are
-        // created. The other fields stay null, so the splash, button and rewarded paths would
-        // dereference null.
+        // created. The other fields stay null, so the splash, button and rewarded paths check
+        // the review status first and show nothing.
         if (hlInterface.market_reviwed_status == 0)
         {
             // The chained assignment makes all three slots share one dummy instance.

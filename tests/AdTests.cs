@@ -57,11 +57,19 @@ public class AdTests : World
     [Fact]
     public void ReviewStatusZeroPutsTheDummyEverywhere()
     {
-        string log = Printed(() => Ads(i => i.market_reviwed_status = 0));
+        string log = Printed(() => Ads(i =>
+        {
+            i.market_reviwed_status = 0;
+            i.loading_admob_pop_switch = i.loading_bu_pop_switch = i.loading_fb_pop_switch = i.loading_tencent_pop_switch = 1;
+        }));
         var ads = AdManager.Instance;
         Assert.DoesNotContain("BU init", log);
-        log = Printed(() => { ads.showBanner = true; ads.showInterstitial = true; Host.Frame(); });
+        var video = LoadingScene.Add<FreeVideoButton>(null, "FreeVideoButton");
+        log = Printed(() => { ads.showBanner = true; ads.showInterstitial = true; ads.ShowButtonInterstitial("menu"); video.VideoButton(); });
+        Assert.Equal("视频正在加载中，请稍后再试", PublicCanvas.Instance.popUpPanel.showText.text);
+        log += Printed(() => Host.RunUntil(() => Host.LoadedScenes.Contains("GameMenu")));
         Assert.DoesNotContain("shown", log);
+        Assert.Contains("GameMenu", Host.LoadedScenes);
         Assert.False(ads.isInterstitialLoaded);
     }
 
