@@ -165,17 +165,23 @@ public class AdTests : World
     }
 
     [Fact]
-    public void RewardedVideoRewardsOnCloseThenAsksToWait()
+    public void RewardedVideoRewardsOnEveryCloseAndAsksToWaitWithoutAnAd()
     {
         Ads();
         var button = LoadingScene.Add<FreeVideoButton>(null, "FreeVideoButton");
-        button.VideoButton();
-        Assert.True(Host.RunUntil(() => PlayerPrefs.GetInt("WatchVideoFreeKey", 0) == 1));
-        Text text = PublicCanvas.Instance.popUpPanel.showText;
-        Assert.Equal("恭喜获得1个钥匙", text.text);
-        Assert.Equal(new KeyValuePair<string, string>("WatchVideo", "FreeKey:1"), HLAnalyst.Events.Last());
-        button.VideoButton();
-        Assert.Equal("视频正在加载中，请稍后再试", text.text);
+        int events = HLAnalyst.Events.Count;
+        for (int n = 1; n <= 2; n++)
+        {
+            button.VideoButton();
+            Assert.True(Host.RunUntil(() => PlayerPrefs.GetInt("WatchVideoFreeKey", 0) == n));
+            Assert.Equal("恭喜获得1个钥匙", PublicCanvas.Instance.popUpPanel.showText.text);
+        }
+        Assert.Equal(new[] { "FreeKey:1", "FreeKey:2" }, HLAnalyst.Events.Skip(events).Where(e => e.Key == "WatchVideo").Select(e => e.Value));
+
+        Host.Reset();
+        Ads(i => i.ctrl_bu_rewardad_id = "");
+        LoadingScene.Add<FreeVideoButton>(null, "FreeVideoButton").VideoButton();
+        Assert.Equal("视频正在加载中，请稍后再试", PublicCanvas.Instance.popUpPanel.showText.text);
     }
 
     [Fact]
@@ -224,8 +230,10 @@ public class AdTests : World
     public void ButtonInterstitialFallsBackToVungleThenTheUnsafePick()
     {
         var ads = Ads(i => { i.button_left_pop_switch = 0; i.ctrl_admob_pop_switch = 0; });
-        Assert.Contains("Vungle plays", Printed(() => ads.ShowButtonInterstitial("menu")));
-        // The set-up chose Unity; the fallback chooses again.
+        for (int n = 0; n < 2; n++)
+            Assert.Contains("Vungle plays", Printed(() => { ads.ShowButtonInterstitial("menu"); Host.Frame(); }));
+        // The set-up chose Unity; with Vungle off, the fallback chooses again.
+        ads.m_hlInterface.button_vungle_pop_switch = 0;
         ads.m_hlInterface.ctrl_admob_pop_switch = 1;
         Assert.Contains("AdMob interstitial shown", Printed(() => ads.ShowButtonInterstitial("menu")));
     }

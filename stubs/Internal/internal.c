@@ -1,4 +1,4 @@
-/* Stand-in for the BU ad SDK's native iOS bridge (the __Internal symbols AdBUManager imports): requests load, shows print, a played rewarded video calls back through UnitySendMessage. */
+/* Stand-in for the BU ad SDK's native iOS bridge (the __Internal symbols AdBUManager imports): requests load, shows print and leave the next ad ready, a played rewarded video calls back through UnitySendMessage. */
 #include <stdio.h>
 
 typedef void (*SendMessageFn)(const char *obj, const char *method, const char *msg);
@@ -19,10 +19,10 @@ static int load(const char *what, const char *id)
     return ok;
 }
 
+/* The SDK has the next ad ready after a show, so a loaded ad stays loaded. */
 static void show(int *loaded, const char *what)
 {
     say(*loaded ? what : "nothing loaded to show", NULL);
-    *loaded = 0;
 }
 
 void SetUnitySendMessage(SendMessageFn cb) { sendMessage = cb; }

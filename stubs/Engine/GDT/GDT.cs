@@ -1,4 +1,4 @@
-// Stand-in for Tencent's GDT ad SDK: init loads, a shown interstitial prints and is dismissed on a later frame.
+// Stand-in for Tencent's GDT ad SDK: init loads, a shown interstitial prints, is dismissed on a later frame and leaves the next one ready.
 using System;
 using UnityEngine;
 
@@ -27,7 +27,6 @@ public static class GDTUnity
     public static void showGDTInterstitial()
     {
         if (!ready) { Debug.Log("GDT interstitial not loaded"); return; }
-        ready = false;
         Debug.Log("GDT interstitial shown");
         Host.Post(GDTManager.Dismiss);
     }

@@ -1,4 +1,4 @@
-// Stand-in for the Vungle video ad SDK: init makes an advert available, playAd prints and ends in a completed view on a later frame.
+// Stand-in for the Vungle video ad SDK: init makes an advert available, playAd prints and ends in a completed view on a later frame, with the next advert available.
 using System;
 using UnityEngine;
 
@@ -25,7 +25,6 @@ public static class Vungle
     public static void playAd(bool incentivized, string user, int orientation)
     {
         if (!available) { Debug.Log("Vungle: no advert available"); return; }
-        available = false;
         Debug.Log("Vungle plays an advert for " + user);
         Host.Post(() => onAdFinishedEvent?.Invoke(new AdFinishedEventArgs { TimeWatched = 15, TotalDuration = 15, IsCompletedView = true }));
     }
