@@ -3,8 +3,8 @@ using System;
 using System.Runtime.InteropServices;
 
 /// <summary>
-/// Static bridge to native functions linked into the iOS binary. Every wrapper returns early in the
-/// macOS editor, where those symbols don't exist.
+/// Static bridge to native functions linked into the iOS binary. Every wrapper returns early on
+/// every other platform, where those symbols don't exist.
 /// </summary>
 public class AdBUManager:MonoBehaviour {
     /// <summary>
@@ -75,9 +75,8 @@ public class AdBUManager:MonoBehaviour {
     //init method
     public static void initAD( string appID )
     {
-        // Only the macOS editor is excluded. Any other non-iOS platform still calls the __Internal
-        // entry point.
-        if ( Application.platform == RuntimePlatform.OSXEditor )
+        // Only iOS links the __Internal entry points; every other platform returns here.
+        if ( Application.platform != RuntimePlatform.IPhonePlayer )
         {
             return;
         }
@@ -86,7 +85,7 @@ public class AdBUManager:MonoBehaviour {
 
     public static void requestBanner( string bannerID )
     {
-        if ( Application.platform == RuntimePlatform.OSXEditor )
+        if ( Application.platform != RuntimePlatform.IPhonePlayer )
         {
             return;
         }
@@ -94,7 +93,7 @@ public class AdBUManager:MonoBehaviour {
     }
     public static void requesInterstitial( string interstitialID )
     {
-        if ( Application.platform == RuntimePlatform.OSXEditor )
+        if ( Application.platform != RuntimePlatform.IPhonePlayer )
         {
             return;
         }
@@ -102,7 +101,7 @@ public class AdBUManager:MonoBehaviour {
     }
     public static void showSplash( string splashID )
     {
-        if ( Application.platform == RuntimePlatform.OSXEditor )
+        if ( Application.platform != RuntimePlatform.IPhonePlayer )
         {
             return;
         }
@@ -110,7 +109,7 @@ public class AdBUManager:MonoBehaviour {
     }
     public static void requesFullScreenVideoAD( string fullscreenVideoID )
     {
-        if ( Application.platform == RuntimePlatform.OSXEditor )
+        if ( Application.platform != RuntimePlatform.IPhonePlayer )
         {
             return;
         }
@@ -119,7 +118,7 @@ public class AdBUManager:MonoBehaviour {
 
     public static void requesRewardedVideoAd( string rewardedVideoID )
     {
-        if ( Application.platform == RuntimePlatform.OSXEditor )
+        if ( Application.platform != RuntimePlatform.IPhonePlayer )
         {
             return;
         }
@@ -129,7 +128,7 @@ public class AdBUManager:MonoBehaviour {
     //show
     public static void showBanner()
     {
-        if ( Application.platform == RuntimePlatform.OSXEditor )
+        if ( Application.platform != RuntimePlatform.IPhonePlayer )
         {
             return;
         }
@@ -137,7 +136,7 @@ public class AdBUManager:MonoBehaviour {
     }
     public static void hideBanner()
     {
-        if ( Application.platform == RuntimePlatform.OSXEditor )
+        if ( Application.platform != RuntimePlatform.IPhonePlayer )
         {
             return;
         }
@@ -145,7 +144,7 @@ public class AdBUManager:MonoBehaviour {
     }
     public static void showInterstitial()
     {
-        if ( Application.platform == RuntimePlatform.OSXEditor )
+        if ( Application.platform != RuntimePlatform.IPhonePlayer )
         {
             return;
         }
@@ -153,7 +152,7 @@ public class AdBUManager:MonoBehaviour {
     }
     public static void showFullscreenVideoAd()
     {
-        if ( Application.platform == RuntimePlatform.OSXEditor )
+        if ( Application.platform != RuntimePlatform.IPhonePlayer )
         {
             return;
         }
@@ -161,7 +160,7 @@ public class AdBUManager:MonoBehaviour {
     }
     public static void showRewardedVideoAd()
     {
-        if ( Application.platform == RuntimePlatform.OSXEditor )
+        if ( Application.platform != RuntimePlatform.IPhonePlayer )
         {
             return;
         }
@@ -171,9 +170,8 @@ public class AdBUManager:MonoBehaviour {
     //状态
     public static bool isRewardVideoLoaded()
     {
-        // Reports false in the macOS editor so that callers treat the rewarded video as
-        // unavailable there.
-        if ( Application.platform == RuntimePlatform.OSXEditor )
+        // Reports false off iOS so that callers treat the rewarded video as unavailable there.
+        if ( Application.platform != RuntimePlatform.IPhonePlayer )
         {
             return false;
         }
@@ -183,12 +181,12 @@ public class AdBUManager:MonoBehaviour {
 
     public static void buildNativeAD( string nativeID )
     {
-        if ( Application.platform == RuntimePlatform.OSXEditor )
+        if ( Application.platform != RuntimePlatform.IPhonePlayer )
         {
             return;
         }
         _buildNativeAD(nativeID);
-        // Only set after a real build call, so in the editor native ads stay disabled.
+        // Only set after a real build call, so off iOS native ads stay disabled.
         canShowNativeAD = true;
     }
 
@@ -204,7 +202,7 @@ public class AdBUManager:MonoBehaviour {
         {
             return;
         }
-        if ( Application.platform == RuntimePlatform.OSXEditor )
+        if ( Application.platform != RuntimePlatform.IPhonePlayer )
         {
             return;
         }
@@ -217,7 +215,7 @@ public class AdBUManager:MonoBehaviour {
         {
             return;
         }
-        if ( Application.platform == RuntimePlatform.OSXEditor )
+        if ( Application.platform != RuntimePlatform.IPhonePlayer )
         {
             return;
         }

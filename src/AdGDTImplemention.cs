@@ -30,6 +30,8 @@ public class AdGDTImplemention : AdInterface {
 		if (onInterstitialClosed != null) {
 			onInterstitialClosed ();
 		}
+		// Every close starts a fresh load, so the next show has an interstitial.
+		RequestInterstitial ();
 	}
 
 	void HandleadGDTDeleteAdEvent(){

@@ -626,6 +626,12 @@ public class AdManager : SingletonMonoBehaviour<AdManager>
         }
     }
 
+    void OnDestroy()
+    {
+        AdBUManager.onInterstitialClosed -= HandleonInterstitialClosed;
+        AdBUManager.onInterstitialNotFinishClosed -= HandleonInterstitialNotFinishClosed;
+    }
+
     void HandleonInterfaceFinish(EvlanixInterface hlInterface)
     {
         this.m_hlInterface = hlInterface;
@@ -661,8 +667,10 @@ public class AdManager : SingletonMonoBehaviour<AdManager>
         _adBUVideo.Init(hlInterface.ctrl_bu_videoad_id);
         _adBURewardUnity = new AdBURewardImplemention();
         _adBURewardUnity.Init(hlInterface.ctrl_bu_rewardad_id);
-        // BU close events come through the static AdBUManager, so repeated config callbacks add
-        // the handler once more each time.
+        // BU close events come through the static AdBUManager; a repeated config callback takes
+        // its handlers off first, so each is added once, and OnDestroy takes them off.
+        AdBUManager.onInterstitialClosed -= HandleonInterstitialClosed;
+        AdBUManager.onInterstitialNotFinishClosed -= HandleonInterstitialNotFinishClosed;
         AdBUManager.onInterstitialClosed += HandleonInterstitialClosed;
         AdBUManager.onInterstitialNotFinishClosed += HandleonInterstitialNotFinishClosed;
         Debug.Log("A************************************************BUImplemention");

@@ -127,6 +127,7 @@ public class FaceBookImplemention : AdInterface
             interstitialAd.Dispose();
         }
 
+        isLoaded = false;
         interstitialAd = new InterstitialAd(_initerialID);
         // Needs AdManager.Instance to exist already, for the ad to be registered to its
         // GameObject.
@@ -135,8 +136,7 @@ public class FaceBookImplemention : AdInterface
         // Set delegates to get notified on changes or when the user interacts with the ad.
         interstitialAd.InterstitialAdDidLoad = delegate () {
             Debug.Log("Interstitial ad loaded.");
-            // isLoaded is never reset on failure or on a new request, so a stale true can remain
-            // after a reload.
+            // isLoaded is cleared when a request starts, so it tells of the current ad only.
             isLoaded = true;
         };
         interstitialAd.InterstitialAdDidFailWithError = delegate (string error) {

@@ -58,7 +58,7 @@ public class HLScreenAD : SingletonMonoBehaviour<HLScreenAD> {
         }
 
         // A wait time of 0 turns the picture off.
-        if (HLAnalyst.GetIntValue("HLADWaitTime", 0) == 0)
+        if (HLAnalyst.GetFloatValue("HLADWaitTime", 0) == 0)
             return;
 
 		if (adList.Count <= 0)

@@ -24,5 +24,6 @@ public class HLScreenADUnit : MonoBehaviour {
 		if (string.IsNullOrEmpty(www.error))
 			texture = www.texture;
 		else Debug.Log (www.error);
+		www.Dispose ();
 	}
 }

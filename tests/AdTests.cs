@@ -52,6 +52,14 @@ public class AdTests : World
         Assert.DoesNotContain("Audience Network", log);
         Assert.True(AdBUManager.canShowNativeAD);
         Assert.True(AdManager.Instance.isInterstitialLoaded);
+
+        // Off iOS the BU bridge's native entry points don't exist: it calls none of them.
+        Host.Reset();
+        Application.platform = RuntimePlatform.Android;
+        AdBUManager.canShowNativeAD = false;
+        log = Printed(() => Ads());
+        Assert.DoesNotContain("BU init", log);
+        Assert.False(AdBUManager.canShowNativeAD);
     }
 
     [Fact]
@@ -204,14 +212,17 @@ public class AdTests : World
     [Fact]
     public void SplashTriesAdmobThenBuThenFacebookOrGdt()
     {
-        var ads = Ads(i => i.loading_admob_pop_switch = 1);
+        // Domestic: the facebook switch is on, but there is no facebook network to ask.
+        var ads = Ads(i => i.loading_admob_pop_switch = i.loading_fb_pop_switch = 1);
         Assert.True(ads.isSplashInterstitialLoaded);
         Assert.Contains("AdMob interstitial shown", Printed(ads.ShowSplashInterstitial));
         Assert.Contains("BU splash shown", Printed(ads.ShowSplashInterstitial));
         ads.m_hlInterface.loading_bu_pop_switch = 0;
         Assert.Contains("GDT interstitial shown", Printed(ads.ShowSplashInterstitial));
-        ads.m_hlInterface.loading_tencent_pop_switch = 0;
+        Assert.Contains("GDT interstitial loaded", Printed(() => Host.Frame())); // closed: the next is asked for
+        ads.m_hlInterface.loading_tencent_pop_switch = ads.m_hlInterface.loading_admob_pop_switch = 0;
         Assert.DoesNotContain("shown", Printed(ads.ShowSplashInterstitial));
+        Assert.False(ads.isSplashInterstitialLoaded);
         Host.Reset();
         ServiceConfig.IsOverSea = true;
         ads = Ads(i => { i.loading_bu_pop_switch = 0; i.loading_fb_pop_switch = 1; });

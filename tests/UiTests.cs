@@ -50,6 +50,11 @@ public class UiTests : World
             var ad = HouseAd();
             HLScreenAD.ShowAD();
             Assert.False(ad.canvas.gameObject.activeSelf);
+            HLAnalyst.OnlineParams["HLADWaitTime"] = "0.5"; // half a minute is no zero
+            HLScreenAD.ShowAD();
+            Assert.True(ad.canvas.gameObject.activeSelf);
+            Assert.InRange(HLScreenAD.NextADTime, Now() + 29, Now() + 30);
+            ad.canvas.Close();
             HLAnalyst.OnlineParams = original;
             HLScreenAD.NextADTime = Now() + 60;
             HLScreenAD.ShowAD();

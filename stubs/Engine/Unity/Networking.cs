@@ -13,7 +13,7 @@ namespace UnityEngine
         public void AddField(string fieldName, string value) { fields.Add(new KeyValuePair<string, string>(fieldName, value)); }
     }
 
-    public class WWW : CustomYieldInstruction
+    public class WWW : CustomYieldInstruction, IDisposable
     {
         byte[] bytes;
         bool done;
@@ -24,6 +24,8 @@ namespace UnityEngine
         public override bool keepWaiting { get { return !done; } }
         public string error { get; private set; }
         public Texture2D texture { get { return bytes == null ? null : new Texture2D(bytes); } }
+        /// <summary>Lets the downloaded bytes go; a texture taken before stays.</summary>
+        public void Dispose() { bytes = null; }
     }
 }
 
