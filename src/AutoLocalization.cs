@@ -22,8 +22,12 @@ public class AutoLocalization : ListedMonoBehaviour<AutoLocalization>
             Destroy(this);
             return;
         }
-        // The text typed into the label in the scene is used as the localization key.
-        key = text.text;
+        // The text typed into the label in the scene is used as the localization key, unless
+        // ResetKey has set one before this Start.
+        if (string.IsNullOrEmpty(key))
+        {
+            key = text.text;
+        }
         
         Reflash();
         // A second refresh a moment later picks up a language set after this Start ran.

@@ -38,6 +38,12 @@ public class DotweenRotateBack : MonoBehaviour
 
     private void ToStart()
     {
+        // The tween before, from the last cycle or the last enable, goes first, so one tween turns
+        // the transform.
+        if (tweener != null)
+        {
+            tweener.Kill();
+        }
         // Starting at the negated target makes the Yoyo swing even on both sides of zero, e.g. a
         // target of (0,0,15) swings between -15 and 15.
         transform.localEulerAngles = -rotateTarget;
@@ -57,6 +63,7 @@ public class DotweenRotateBack : MonoBehaviour
     }
     private void Back()
     {
+        tweener.Kill();
         tweener = transform.DORotate(Vector3.zero, times * 0.5f, RotateMode.Fast);
         tweener.SetEase(ease);
 

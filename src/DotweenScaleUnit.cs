@@ -43,6 +43,10 @@ public class DotweenScaleUnit : MonoBehaviour
 
     private void OnEnable()
     {
+        if (tweener != null)
+        {
+            tweener.Kill();
+        }
         transform.localScale = scaleStart;
         tweener = transform.DOScale(scaleTarget, times);
         tweener.SetUpdate(false);
@@ -55,7 +59,7 @@ public class DotweenScaleUnit : MonoBehaviour
 
     void OnDisable()
     {
-        // Auto-kill is off, so pausing leaves the tween alive to be resumed or replaced.
+        // Auto-kill is off, so pausing leaves the tween alive until OnEnable kills and replaces it.
         tweener.Pause();
     }
 

@@ -23,8 +23,10 @@ public class LightShakePopup : MonoBehaviour {
         Tween tween = lightShake.DOFade(0f, 0.8f);
         // Scaled time, like Invoke, so the 0.8 s fade and the hide stay in step.
         tween.SetUpdate(false);
-        tween.SetAutoKill(false);
+        tween.SetAutoKill(true);
         tween.SetEase(Ease.InQuad);
+        // A call again restarts the hide with the fade.
+        CancelInvoke("Hide");
         Invoke("Hide", 0.8f);
     }
 

@@ -180,6 +180,12 @@ public class UiTests : World
         Assert.Equal("no such key", missing.text);
         AutoLocalization.ResetKey(label, "放弃");
         Assert.Equal("Cancel", label.text);
+        var early = Label("继续"); // its key is set before its Start
+        AutoLocalization.ResetKey(early, "放弃");
+        Host.Frame();
+        Localization.language = "Chinese";
+        AutoLocalization.ReflashAll();
+        Assert.Equal("放弃", early.text);
     }
 
     static PublicCanvas Canvas()
@@ -228,11 +234,24 @@ public class UiTests : World
         Assert.InRange(c.lightShakePopup.lightShake.color.a, 0.1f, 0.45f);
         Host.Run(0.5f);
         Assert.False(c.lightShakePopup.gameObject.activeSelf);
+        LightShakePopup.Show();
+        Host.Run(0.5f);
+        LightShakePopup.Show(); // shown again: the hide waits for the new fade
+        Host.Run(0.5f);
+        Assert.True(c.lightShakePopup.gameObject.activeSelf);
+        Host.Run(0.4f);
+        Assert.False(c.lightShakePopup.gameObject.activeSelf);
         RoundPopup.Show();
         Host.Run(29.5f, 0.5f);
         Assert.True(c.roundPopup.gameObject.activeSelf);
         Host.Run(1, 0.5f);
         Assert.False(c.roundPopup.gameObject.activeSelf);
+        RoundPopup.Show();
+        Host.Run(20, 0.5f);
+        RoundPopup.Hide();
+        RoundPopup.Show(); // the next wait gets its own 30 seconds
+        Host.Run(15, 0.5f);
+        Assert.True(c.roundPopup.gameObject.activeSelf);
     }
 
     [Fact]
@@ -267,6 +286,16 @@ public class UiTests : World
         var held = scale.transform.localScale;
         Host.Frame(0.25f);
         Assert.Equal(held, scale.transform.localScale);
+
+        // Enabled again, an endless swing starts over from -15, and only the new one turns it.
+        var swing = LoadingScene.Add<DotweenRotateBack>(null, "Swing", false);
+        swing.rotateTarget = new Vector3(0, 0, 15);
+        swing.gameObject.SetActive(true);
+        Host.Frame(0.25f);
+        swing.gameObject.SetActive(false);
+        swing.gameObject.SetActive(true);
+        Host.Frame(0.25f);
+        Assert.Equal(0, Z(swing), 2);
     }
 
     [Fact]

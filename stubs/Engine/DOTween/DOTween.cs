@@ -19,15 +19,16 @@ namespace DG.Tweening
         internal int loops = 1;
         internal LoopType loopType;
         internal Ease ease;
-        internal bool independent, autoKill = true, paused, started, complete;
+        internal bool independent, autoKill = true, paused, started, complete, killed;
         internal TweenCallback onComplete;
 
         public void Pause() { paused = true; }
+        public void Kill() { killed = true; }
 
         // Advances by dt; false once the tween is to be dropped.
         internal bool Step(float dt)
         {
-            if (target == null) return false;
+            if (target == null || killed) return false;
             if (paused || complete) return true;
             if (delay > 0) { delay -= dt; if (delay > 0) return true; dt = -delay; delay = 0; }
             if (!started) { started = true; start(); }
