@@ -52,6 +52,7 @@ public class AuthMgr : MonoBehaviour
         yield return www.SendWebRequest();
         // 周六/周末/法定节日能玩
         canPlayDate = canPlayDate || string.IsNullOrEmpty(www.error) && www.downloadHandler.text != "0";
+        www.Dispose();
 
         InitIdentity();
     }

@@ -18,9 +18,9 @@ public static class AuthUtils
     private static string _IDAddress =
         "11x22x35x44x53x12x23x36x45x54x13x31x37x46x61x14x32x41x50x62x15x33x42x51x63x21x34x43x52x64x65x71x81x82x91";
     
-    private const string ViriUrl = "http://api.authservice.example:8080/CheckIdCard";
-    private const string QueryUrl = "http://api.authservice.example:8080/QueryIdCard";
-    private const string BehaveUrl = "http://api.authservice.example:8080/ReportLogInOut";
+    private const string ViriUrl = "https://api.authservice.example:8080/CheckIdCard";
+    private const string QueryUrl = "https://api.authservice.example:8080/QueryIdCard";
+    private const string BehaveUrl = "https://api.authservice.example:8080/ReportLogInOut";
 
     public static void ViriReq(MonoBehaviour mono, string id, string name, System.Action<string, string> correctCB, System.Action wrongCB)
     {
@@ -42,8 +42,11 @@ public static class AuthUtils
         yield return req.SendWebRequest();
         var backMsg = req.downloadHandler.text;
         Debug.Log("验证响应  " + backMsg);
-        var info = JsonConvert.DeserializeObject<ResponseInfo>(backMsg);
-        var status = info.data.status;
+        // A failed request, or an answer without data, takes the error branches below.
+        var info = string.IsNullOrEmpty(req.error) ? JsonConvert.DeserializeObject<ResponseInfo>(backMsg) : null;
+        if (info == null) info = new ResponseInfo { errcode = -1, errmsg = req.error };
+        var status = info.data == null ? -1 : info.data.status;
+        req.Dispose();
         
         if (info.errcode == 0)
         {
@@ -89,8 +92,10 @@ public static class AuthUtils
         yield return req.SendWebRequest();
         var backMsg = req.downloadHandler.text;
 
-        var info = JsonConvert.DeserializeObject<ResponseInfo>(backMsg);
-        var status = info.data.status;
+        var info = string.IsNullOrEmpty(req.error) ? JsonConvert.DeserializeObject<ResponseInfo>(backMsg) : null;
+        if (info == null) info = new ResponseInfo { errcode = -1, errmsg = req.error };
+        var status = info.data == null ? -1 : info.data.status;
+        req.Dispose();
         if (info.errcode == 0)
         {
             // 已经实名认证过

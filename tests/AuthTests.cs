@@ -2,6 +2,8 @@ using System;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Http;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -57,8 +59,10 @@ public class AuthTests : World
         Assert.True(authGroup.activeSelf);
         Assert.Null(GameObject.Find("ErrorGroup"));
 
+        int sent = Servers.App.Requests.Count;
         Press("Auth_SubBtn", "李明远", "110101199003071233");
         Assert.True(Host.RunUntil(() => privacy.gameObject.activeSelf));
+        Assert.Equal("https /CheckIdCard", Servers.App.Requests[sent]); // the name and ID go over TLS
         Assert.Equal("1990-03-07", PlayerPrefs.GetString(AuthUtils.PlayerBir));
         Assert.Null(GameObject.Find("Tour_ForceAuthPanel(Clone)"));
         Assert.False(AuthMgr.ins.IsCanBuy);
@@ -159,6 +163,15 @@ public class AuthTests : World
             Assert.True(Host.RunUntil(() => GameObject.Find("ErrorGroup") != null), name + id);
             Press("Error_ReinputBtn");
         }
+        var proxy = HttpClient.DefaultProxy;
+        HttpClient.DefaultProxy = new WebProxy("http://127.0.0.1:1"); // the network fails
+        try
+        {
+            Press("Auth_SubBtn", "李明远", "110101199003071233");
+            Assert.True(Host.RunUntil(() => GameObject.Find("ErrorGroup") != null));
+            Press("Error_ReinputBtn");
+        }
+        finally { HttpClient.DefaultProxy = proxy; }
         Press("Auth_SubBtn", "陈建国", "310104198506127894");
         Assert.True(Host.RunUntil(() => PlayerPrefs.GetString(AuthUtils.PlayerBir) == "1985-06-12"));
     }

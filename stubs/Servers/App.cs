@@ -1,8 +1,15 @@
 // Stand-in for the outside servers the game calls: real-name verification, holidays, backend switches, app store lookup, house-ad pictures.
+using System.Buffers;
 using System.Collections.Concurrent;
 using System.Globalization;
+using System.Net;
+using System.Net.Sockets;
+using System.Security.Cryptography;
+using System.Security.Cryptography.X509Certificates;
+using System.Text;
 using System.Text.Json;
 using System.Text.Json.Nodes;
+using Microsoft.AspNetCore.Connections;
 
 namespace Servers;
 
@@ -10,6 +17,8 @@ public static class App
 {
     /// <summary>Every play report received by /ReportLogInOut.</summary>
     public static readonly List<JsonNode> Reports = new();
+    /// <summary>The scheme and path of every request received, in order, e.g. "https /CheckIdCard".</summary>
+    public static readonly List<string> Requests = new();
     // ai of a "verified before" check -> its pi, for /QueryIdCard
     static readonly ConcurrentDictionary<string, string> verifiedBefore = new();
 
@@ -32,8 +41,20 @@ public static class App
     {
         var b = WebApplication.CreateBuilder();
         b.Logging.AddFilter("Microsoft", LogLevel.Warning);
+        int tlsPort = 0;
+        b.WebHost.ConfigureKestrel(k =>
+        {
+            // Plain HTTP on the port; an https request comes as a CONNECT, as a client sends it to its proxy,
+            // and goes on to the TLS listener on a free port.
+            k.Listen(IPAddress.Loopback, port, o => o.Use(next => c => Tunnel(c, next, () => tlsPort)));
+            k.Listen(IPAddress.Loopback, 0, o => o.UseHttps(Certificate()));
+        });
         var app = b.Build();
-        app.Urls.Add("http://127.0.0.1:" + port);
+        app.Use((ctx, next) =>
+        {
+            lock (Requests) Requests.Add(ctx.Request.Scheme + " " + ctx.Request.Path);
+            return next();
+        });
 
         app.MapGet("/interface", () => Results.Text(File.ReadAllText(Data("interface.json")), "application/json"));
 
@@ -86,6 +107,60 @@ public static class App
         });
 
         app.StartAsync().GetAwaiter().GetResult();
+        tlsPort = new Uri(app.Urls.First(u => u.StartsWith("https:"))).Port;
         return app;
+    }
+
+    /// <summary>A CONNECT is answered and its bytes relayed to the TLS listener; anything else is plain HTTP.</summary>
+    static async Task Tunnel(ConnectionContext c, ConnectionDelegate next, Func<int> tlsPort)
+    {
+        var input = c.Transport.Input;
+        var r = await input.ReadAsync();
+        if (!Encoding.ASCII.GetString(r.Buffer.Slice(0, Math.Min(8, r.Buffer.Length)).ToArray()).StartsWith("CONNECT "))
+        {
+            input.AdvanceTo(r.Buffer.Start);
+            await next(c);
+            return;
+        }
+        int end;
+        while ((end = Encoding.ASCII.GetString(r.Buffer.ToArray()).IndexOf("\r\n\r\n")) < 0)
+        {
+            input.AdvanceTo(r.Buffer.Start, r.Buffer.End);
+            r = await input.ReadAsync();
+        }
+        input.AdvanceTo(r.Buffer.GetPosition(end + 4));
+        await c.Transport.Output.WriteAsync(Encoding.ASCII.GetBytes("HTTP/1.1 200 Connection established\r\n\r\n"));
+        using var tls = new TcpClient();
+        await tls.ConnectAsync(IPAddress.Loopback, tlsPort());
+        var s = tls.GetStream();
+        await Task.WhenAny(input.AsStream().CopyToAsync(s), s.CopyToAsync(c.Transport.Output.AsStream()));
+    }
+
+    const string Subject = "CN=Servers stand-in";
+
+    /// <summary>
+    /// A self-signed certificate for the host the code calls over https, made once and kept in this user's .NET
+    /// stores; being in the Root store, it is trusted by the .NET clients of this user, the engine stand-in's requests.
+    /// </summary>
+    static X509Certificate2 Certificate()
+    {
+        using var my = new X509Store(StoreName.My, StoreLocation.CurrentUser);
+        my.Open(OpenFlags.ReadWrite);
+        var kept = my.Certificates.Find(X509FindType.FindBySubjectDistinguishedName, Subject, false)
+            .FirstOrDefault(c => c.HasPrivateKey && c.NotAfter > DateTime.Now.AddDays(1));
+        if (kept != null) return kept;
+        using var key = RSA.Create(2048);
+        var req = new CertificateRequest(Subject, key, HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1);
+        var names = new SubjectAlternativeNameBuilder();
+        names.AddDnsName("api.authservice.example");
+        req.CertificateExtensions.Add(names.Build());
+        req.CertificateExtensions.Add(new X509BasicConstraintsExtension(true, false, 0, true));
+        var cert = X509CertificateLoader.LoadPkcs12(req.CreateSelfSigned(DateTimeOffset.Now.AddDays(-1), DateTimeOffset.Now.AddYears(5))
+            .Export(X509ContentType.Pfx), null, X509KeyStorageFlags.PersistKeySet);
+        my.Add(cert);
+        using var root = new X509Store(StoreName.Root, StoreLocation.CurrentUser);
+        root.Open(OpenFlags.ReadWrite);
+        root.Add(X509CertificateLoader.LoadCertificate(cert.RawData));
+        return cert;
     }
 }

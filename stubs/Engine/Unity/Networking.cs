@@ -39,7 +39,7 @@ namespace UnityEngine.Networking
 
     public class UnityWebRequestAsyncOperation : AsyncOperation { }
 
-    public class UnityWebRequest
+    public class UnityWebRequest : IDisposable
     {
         string url;
         WWWForm form;
@@ -49,6 +49,8 @@ namespace UnityEngine.Networking
 
         public static UnityWebRequest Get(string uri) { return new UnityWebRequest { url = uri }; }
         public static UnityWebRequest Post(string uri, WWWForm formData) { return new UnityWebRequest { url = uri, form = formData }; }
+        /// <summary>Lets the answer go.</summary>
+        public void Dispose() { downloadHandler.data = new byte[0]; }
 
         public UnityWebRequestAsyncOperation SendWebRequest()
         {
