@@ -500,6 +500,11 @@ public class AdManager : SingletonMonoBehaviour<AdManager>
         get
         {
             bool result = false;
+            // Under review there is only the dummy: nothing is loaded.
+            if (m_hlInterface.market_reviwed_status == 0)
+            {
+                return false;
+            }
             // The facebook branch is only taken when admob is not ready. It also requires the
             // overseas channel, because _facebookImp is created only there.
             if (m_hlInterface.loading_admob_pop_switch == 1 &&

@@ -72,6 +72,7 @@ public class AdTests : World
         }));
         var ads = AdManager.Instance;
         Assert.DoesNotContain("BU init", log);
+        Assert.False(ads.isSplashInterstitialLoaded);
         var video = LoadingScene.Add<FreeVideoButton>(null, "FreeVideoButton");
         log = Printed(() => { ads.showBanner = true; ads.showInterstitial = true; ads.ShowButtonInterstitial("menu"); video.VideoButton(); });
         Assert.Equal("视频正在加载中，请稍后再试", PublicCanvas.Instance.popUpPanel.showText.text);
