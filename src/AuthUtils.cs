@@ -167,7 +167,7 @@ public static class AuthUtils
         // 日期验证
         string birth = IDCard.Substring(6, 6).Insert(4, "-").Insert(2, "-");
         DateTime time = new DateTime();
-        if (DateTime.TryParse(birth, out time) == false)
+        if (DateTime.TryParseExact(birth, "yy-MM-dd", System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out time) == false)
         {
             return false;
         }

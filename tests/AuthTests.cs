@@ -1,5 +1,4 @@
 using System;
-using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -110,7 +109,6 @@ public class AuthTests : World
     [Fact]
     public void IdCardChecks()
     {
-        CultureInfo.CurrentCulture = new CultureInfo("zh-CN"); // the 15-digit date "yy-MM-dd" parses as year first only there
         Assert.True(AuthUtils.CheckIDCard15("110101900307123"));
         foreach (var id in new[] { "11010190030712", "11010190030712a", "990101900307123", "110101901332123" })
             Assert.False(AuthUtils.CheckIDCard15(id), id);
@@ -146,7 +144,6 @@ public class AuthTests : World
     [Fact]
     public void OfflineA15DigitIdSavesItsBirthdayWithoutTheServer()
     {
-        CultureInfo.CurrentCulture = new CultureInfo("zh-CN");
         StartAuth();
         AuthMgr.ins.isOnline = false;
         Press("Auth_SubBtn", "", "110101900307123");
