@@ -33,6 +33,8 @@ public class DotweenRotateBack : MonoBehaviour
 
     private void OnEnable()
     {
+        // The cycle of an earlier enable stops here, so one cycle turns the transform.
+        CancelInvoke();
         ToStart();
     }
 

@@ -286,6 +286,10 @@ public class UiTests : World
         var held = scale.transform.localScale;
         Host.Frame(0.25f);
         Assert.Equal(held, scale.transform.localScale);
+        back.gameObject.SetActive(false); // enabled again before its next start: that start no longer comes
+        back.gameObject.SetActive(true);
+        Host.Frame(0.6f);
+        Assert.Equal(12.14f, Z(back), 2);
 
         // Enabled again, an endless swing starts over from -15, and only the new one turns it.
         var swing = LoadingScene.Add<DotweenRotateBack>(null, "Swing", false);

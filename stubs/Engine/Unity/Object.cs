@@ -162,6 +162,7 @@ namespace UnityEngine
         public Coroutine StartCoroutine(IEnumerator routine) { return Host.StartCoroutine(this, routine); }
         public void Invoke(string methodName, float time) { Host.AddInvoke(this, methodName, time); }
         public void CancelInvoke(string methodName) { Host.invokes.RemoveAll(p => p.target == this && p.method == methodName); }
+        public void CancelInvoke() { Host.invokes.RemoveAll(p => p.target == this); }
     }
 
     public class Transform : Component, IEnumerable
