@@ -22,8 +22,8 @@ public class AutoLocalization : ListedMonoBehaviour<AutoLocalization>
             Destroy(this);
             return;
         }
-        // The text typed into the label in the scene is used as the localization key, unless
-        // ResetKey has set one before this Start.
+        // The text typed into the label in the scene is used as the localization key.
+        // A key that ResetKey set before this Start stays.
         if (string.IsNullOrEmpty(key))
         {
             key = text.text;

@@ -59,7 +59,7 @@ public class DotweenScaleUnit : MonoBehaviour
 
     void OnDisable()
     {
-        // Auto-kill is off, so pausing leaves the tween alive until OnEnable kills and replaces it.
+        // Auto-kill is off, so pausing leaves the tween alive to be resumed or replaced.
         tweener.Pause();
     }
 

@@ -19,8 +19,8 @@ public class RoundPopup : MonoBehaviour {
 	public void ToShow()
 	{
 		gameObject.SetActive(true);
-		// Hides itself after 30 seconds by method name, so renaming ToHide breaks this call. A show
-		// again restarts the 30 seconds.
+		// Hides itself after 30 seconds by method name, so renaming ToHide breaks this call.
+		// A show again restarts the 30 seconds.
 		this.CancelInvoke("ToHide");
 		this.Invoke("ToHide", 30f);
 	}

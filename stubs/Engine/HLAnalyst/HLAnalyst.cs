@@ -25,7 +25,6 @@ public static class HLAnalyst
 
     public static string GetStringValue(string key, string def) { return OnlineParams.TryGetValue(key, out var v) ? v : def; }
     public static float GetFloatValue(string key, float def) { return Number(key, out double d) ? (float)d : def; }
-    public static int GetIntValue(string key, int def) { return Number(key, out double d) ? (int)d : def; }
 
     static bool Number(string key, out double d)
     {
