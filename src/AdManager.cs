@@ -805,10 +805,10 @@ public class AdManager : SingletonMonoBehaviour<AdManager>
     /// </summary>
     public static void ShowUnsafeInterstitial()
     {
-        if (SingletonMonoBehaviour<AdManager>.Instance)
+        if (Instance)
         {
-            SingletonMonoBehaviour<AdManager>.Instance.InterstitialSafe = false;
-            SingletonMonoBehaviour<AdManager>.Instance.showInterstitial = true;
+            Instance.InterstitialSafe = false;
+            Instance.showInterstitial = true;
         }
     }
 

@@ -163,9 +163,9 @@ public class AdMobImplemention :AdInterface{
     {
         // Opening an interstitial resets the manager's admob_time to zero, but only while an
         // AdManager instance exists.
-        if (SingletonMonoBehaviour<AdManager>.Instance)
+        if (AdManager.Instance)
         {
-            SingletonMonoBehaviour<AdManager>.Instance.admob_time = 0f;
+            AdManager.Instance.admob_time = 0f;
         }
     }
 

@@ -45,11 +45,11 @@ public class BUNativeADView : SingletonMonoBehaviour<BUNativeADView> {
 
     public static void Show()
     {
-        if ( SingletonMonoBehaviour<BUNativeADView>.Instance == null)
+        if ( Instance == null)
         {
             return;
         }
-        SingletonMonoBehaviour<BUNativeADView>.Instance.ShowNative();
+        Instance.ShowNative();
     }
 
     public static void Hide()

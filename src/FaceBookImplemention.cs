@@ -166,9 +166,9 @@ public class FaceBookImplemention : AdInterface
     /// </summary>
     private void HandleAdInterstitialOpen(object sender, EventArgs e)
     {
-        if (SingletonMonoBehaviour<AdManager>.Instance)
+        if (AdManager.Instance)
         {
-            SingletonMonoBehaviour<AdManager>.Instance.admob_time = 0f;
+            AdManager.Instance.admob_time = 0f;
         }
     }
 

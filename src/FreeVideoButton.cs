@@ -34,13 +34,13 @@ public  class FreeVideoButton : MonoBehaviour
     public void VideoButton ()
         {
 		
-		if(SingletonMonoBehaviour<AdManager>.Instance)
+		if(AdManager.Instance)
            {
             // The ad is requested and the reward armed only when this flag is set; otherwise the
             // loading message shows.
-            if(SingletonMonoBehaviour<AdManager>.Instance.isEncouragedInterstitial)
+            if(AdManager.Instance.isEncouragedInterstitial)
                {
-                SingletonMonoBehaviour<AdManager>.Instance.showEncouragedInterstitial = true;
+                AdManager.Instance.showEncouragedInterstitial = true;
                 videoWait = true;
                 }
             else
@@ -72,18 +72,18 @@ public  class FreeVideoButton : MonoBehaviour
     void OnEnable()
     {
         
-        if (SingletonMonoBehaviour<AdManager>.Instance)
+        if (AdManager.Instance)
         {
             // Subscribed only while enabled, so a disabled button ignores ad closes.
-            SingletonMonoBehaviour<AdManager>.Instance.onInterstitialClosed += HandleonInterstitialClosed;
+            AdManager.Instance.onInterstitialClosed += HandleonInterstitialClosed;
         }
     }
 
     void OnDisable()
     {
-        if (SingletonMonoBehaviour<AdManager>.Instance)
+        if (AdManager.Instance)
         {
-            SingletonMonoBehaviour<AdManager>.Instance.onInterstitialClosed -= HandleonInterstitialClosed;
+            AdManager.Instance.onInterstitialClosed -= HandleonInterstitialClosed;
         }
 		// Disabling drops any pending reward.
 		videoWait = false;

@@ -87,8 +87,8 @@ public class HLScreenAD : SingletonMonoBehaviour<HLScreenAD> {
 	}
 
     public static void ShowAD(){
-        if (SingletonMonoBehaviour<HLScreenAD>.Instance != null)
-            SingletonMonoBehaviour<HLScreenAD>.Instance.ToShowAD();
+        if (Instance != null)
+            Instance.ToShowAD();
     }
 
 }

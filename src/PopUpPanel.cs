@@ -43,7 +43,7 @@ public class PopUpPanel : MonoBehaviour {
     public static void Show(string content, Action okAction = null, string button = "确定")
     {
         // Without a PublicCanvas the message is silently dropped.
-        if (Oblador.Template.SingletonMonoBehaviour<PublicCanvas>.Instance != null)
-            Oblador.Template.SingletonMonoBehaviour<PublicCanvas>.Instance.popUpPanel.ToShow(content, button, okAction);
+        if (PublicCanvas.Instance != null)
+            PublicCanvas.Instance.popUpPanel.ToShow(content, button, okAction);
     }
 }
