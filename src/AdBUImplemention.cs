@@ -12,11 +12,11 @@ public class AdBUImplemention : AdInterface {
     /// The order matters: the SDK is initialised with the app id before the banner and interstitial
     /// are requested.
     /// </summary>
-    public void Init(string appID, string bannerID, string initerialID)
+    public void Init(string appID, string bannerID, string interstitialID)
     {
         AdBUManager.initAD( appID );
         AdBUManager.requestBanner( bannerID );
-        AdBUManager.requesInterstitial( initerialID );
+        AdBUManager.requesInterstitial( interstitialID );
         showBanner = false;
     }
 

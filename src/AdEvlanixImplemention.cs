@@ -2,15 +2,15 @@ using UnityEngine;
 
 public class AdEvlanixImplemention : AdInterface {
 	public event System.Action onInterstitialClosed;
-	private string initerialID;
+	private string interstitialID;
 	private string ctrl_fixed_pop_id;
 
 	/// <summary>
 	/// Banner is set up and hidden first. Then the three interstitial kinds are requested; button
 	/// and splash share ctrl_fixed_pop_id.
 	/// </summary>
-	public void Init (string bannerID, string initerialID, string ctrl_fixed_pop_id) {
-		this.initerialID = initerialID;
+	public void Init (string bannerID, string interstitialID, string ctrl_fixed_pop_id) {
+		this.interstitialID = interstitialID;
 		this.ctrl_fixed_pop_id = ctrl_fixed_pop_id;
 
 		EvlanixAdsUnity.initBanner (bannerID, EvlanixAdsUnity.HLADAdSize.HLADAdSizeSmartBannerPortrait);
@@ -28,7 +28,7 @@ public class AdEvlanixImplemention : AdInterface {
 	}
 
 	private void requestIn() {
-		EvlanixAdsUnity.initInterstitial(initerialID);
+		EvlanixAdsUnity.initInterstitial(interstitialID);
 	}
 
 	private void requestBtn(){

@@ -11,7 +11,7 @@ public class AdMobImplemention :AdInterface{
     private AdSize _adSize ;
     private bool _isPad;
     private string _bannerID;
-    private string _initerialID;
+    private string _interstitialID;
     private BannerView _bannerView;
     private InterstitialAd _interstitial;
     private bool _showBanner;
@@ -24,7 +24,7 @@ public class AdMobImplemention :AdInterface{
     /// Init must run before showBanner, showInterstitial or isInterstitialLoaded are used, because
     /// those members read _bannerView and _interstitial, which only Init creates.
     /// </summary>
-    public void Init( string bannerID ,string initerialID )
+    public void Init( string bannerID ,string interstitialID )
     {
         _isPad = SystemInfo.deviceModel.Contains("iPad");
 
@@ -38,7 +38,7 @@ public class AdMobImplemention :AdInterface{
         }
 
         _bannerID = bannerID;
-        _initerialID = initerialID;
+        _interstitialID = interstitialID;
 
         // The banner view has to exist before showBanner is set below, since the setter calls Hide
         // on it.
@@ -46,7 +46,7 @@ public class AdMobImplemention :AdInterface{
         RequestInterstitial();
         showBanner = false;
 
-        Debug.Log( "AdMobImplemention init:\n" + "bannerID = " + _bannerID + "\n" + "initerialID = " + _initerialID );
+        Debug.Log( "AdMobImplemention init:\n" + "bannerID = " + _bannerID + "\n" + "interstitialID = " + _interstitialID );
     }
 
     public bool showBanner
@@ -131,7 +131,7 @@ public class AdMobImplemention :AdInterface{
         }
 
         // Create an interstitial.
-        _interstitial = new InterstitialAd(_initerialID );
+        _interstitial = new InterstitialAd(_interstitialID );
 
         // Register for ad events.
         _interstitial.AdClosed += HandleAdInterstitialClosed;

@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public class AdUnityImplemention : AdInterface {
 
-    private string _initerialID;
+    private string _appID;
     private bool _showBanner;
     private bool _showInterstitial;
     
@@ -17,7 +17,7 @@ public class AdUnityImplemention : AdInterface {
     /// </summary>
     public void Init(string appID)
     {
-        _initerialID = appID;
+        _appID = appID;
 
         Debug.Log( "AdUnityImplemention init:\n" + "appID = " + appID );
     }

@@ -5,7 +5,7 @@ using System;
 /// </summary>
 public class AdVungleImplemention : AdInterface {
 
-    private string _initerialID;
+    private string _appID;
     private bool _showBanner;
     private bool _showInterstitial;
 
@@ -13,9 +13,9 @@ public class AdVungleImplemention : AdInterface {
 
     public void Init(string appID)
     {
-        _initerialID = appID;
+        _appID = appID;
 
-        Vungle.init( _initerialID , "" , "" );
+        Vungle.init( _appID , "" , "" );
         // Subscribes on every Init call, so calling Init twice makes each finish event run the
         // handler twice.
         Vungle.onAdFinishedEvent += onAdFinishedEvent;

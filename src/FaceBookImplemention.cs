@@ -13,7 +13,7 @@ public class FaceBookImplemention : AdInterface
 
     private bool _isPad;
     private string _bannerID;
-    private string _initerialID;
+    private string _interstitialID;
     private AudienceNetwork.InterstitialAd interstitialAd;
     private bool isLoaded;
     
@@ -23,14 +23,14 @@ public class FaceBookImplemention : AdInterface
     public event Action onInterstitialShowUnloaded;
     public event Action onInterstitialClosed;
 
-    public void Init(string bannerID, string initerialID)
+    public void Init(string bannerID, string interstitialID)
     {
         // Must run before the banner and interstitial requests below so that those requests count
         // as test traffic.
         AudienceNetwork.AdSettings.AddTestDevice("YOUR_TEST_DEVICE_HASH");
 
         _bannerID = bannerID;
-        _initerialID = initerialID;
+        _interstitialID = interstitialID;
 
         // adView has to exist before showBanner is set, because the setter calls Show on it.
         RequestBanner();
@@ -128,7 +128,7 @@ public class FaceBookImplemention : AdInterface
         }
 
         isLoaded = false;
-        interstitialAd = new InterstitialAd(_initerialID);
+        interstitialAd = new InterstitialAd(_interstitialID);
         // Needs AdManager.Instance to exist already, for the ad to be registered to its
         // GameObject.
         interstitialAd.Register(AdManager.Instance.gameObject);
