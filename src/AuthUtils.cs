@@ -115,15 +115,15 @@ public static class AuthUtils
     public static void BehaviorReport()
     {
         List<CollectionsInfo> collectionsInfos = new List<CollectionsInfo>();
-        var first = CurrentTimeStamp();
-        var second = first - (int) Time.realtimeSinceStartup;
+        var endTime = CurrentTimeStamp();
+        var startTime = endTime - (int) Time.realtimeSinceStartup;
         // sessionId
-        var offLineExRes = Guid.NewGuid().ToString("N");
+        var sessionId = Guid.NewGuid().ToString("N");
         var deviceId = Guid.NewGuid().ToString("N");
         var bir = int.Parse(PlayerPrefs.GetString(PlayerBir, "").Replace("-",""));
         var rn = AuthUtils.ConvertToCharacter(bir);
-        collectionsInfos.Add(new CollectionsInfo() { no = 0, si = offLineExRes, bt = 1, ot = second, ct = 0, di = deviceId, pi = rn + PlayerPrefs.GetString(PlayerPi, "")});
-        collectionsInfos.Add(new CollectionsInfo() { no = 1, si = offLineExRes, bt = 0, ot = first, ct = 0, di = deviceId, pi = rn + PlayerPrefs.GetString(PlayerPi, "")});
+        collectionsInfos.Add(new CollectionsInfo() { no = 0, si = sessionId, bt = 1, ot = startTime, ct = 0, di = deviceId, pi = rn + PlayerPrefs.GetString(PlayerPi, "")});
+        collectionsInfos.Add(new CollectionsInfo() { no = 1, si = sessionId, bt = 0, ot = endTime, ct = 0, di = deviceId, pi = rn + PlayerPrefs.GetString(PlayerPi, "")});
 
         WWWForm form = new WWWForm();
         form.AddField("gameKey", AuthMgr.ins.GameKey);

@@ -187,15 +187,15 @@ public class FaceBookImplemention : AdInterface
     {
 
         
-        AdSize fbspliteView = AdSize.BANNER_HEIGHT_50;
+        AdSize adSize = AdSize.BANNER_HEIGHT_50;
         if (_isPad)
         {
-            fbspliteView = AdSize.BANNER_HEIGHT_90;
+            adSize = AdSize.BANNER_HEIGHT_90;
         }
 
 
         
-        adView = new AdView(_bannerID, fbspliteView);
+        adView = new AdView(_bannerID, adSize);
         // Register the ad view game object
         adView.Register(AdManager.Instance.gameObject);
 
