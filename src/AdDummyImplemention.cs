@@ -28,7 +28,7 @@ public class AdDummyImplemention : AdInterface {
 
 		// The DummyBanner resource is optional; if it is missing, _dummyBanner stays null.
 		if (go != null) {
-			_dummyBanner = Object.Instantiate (go) as GameObject;
+			_dummyBanner = Object.Instantiate (go);
 			_dummyBanner.SetActive (false);
 		}
 	}

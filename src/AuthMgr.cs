@@ -121,7 +121,7 @@ public class AuthMgr : MonoBehaviour
             }
             else
             {
-                cb(id, PlayerPrefs.GetString("PlayerPi", ""));
+                cb(id, PlayerPrefs.GetString(AuthUtils.PlayerPi, ""));
             }
         }
         else
