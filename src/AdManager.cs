@@ -29,7 +29,7 @@ public class AdManager : SingletonMonoBehaviour<AdManager>
     private AdBUImplemention _adBUImp;
     private AdBUSpashImplemention _adBUSpash;
     private AdBUVideoImplemention _adBUVideo;
-    private AdBURewardImplemention _adBURewardUnity;
+    private AdBURewardImplemention _adBUReward;
     private FaceBookImplemention _facebookImp;
     private AdGDTImplemention _adGDTImp;
     private AdUnityImplemention _adUnityImp;
@@ -453,9 +453,9 @@ public class AdManager : SingletonMonoBehaviour<AdManager>
             {
                 _targetAdEncouragedInterstitial = _adUnityImp;
             }
-            else if (m_hlInterface.encouraged_ad_strategy_buad_switch == 1 && _adBURewardUnity.isInterstitialLoaded)
+            else if (m_hlInterface.encouraged_ad_strategy_buad_switch == 1 && _adBUReward.isInterstitialLoaded)
             {
-                _targetAdEncouragedInterstitial = _adBURewardUnity;
+                _targetAdEncouragedInterstitial = _adBUReward;
             }
 
             if (_targetAdEncouragedInterstitial != null)
@@ -484,9 +484,9 @@ public class AdManager : SingletonMonoBehaviour<AdManager>
             {
                 _targetAdEncouragedInterstitial = _adUnityImp;
             }
-            else if (m_hlInterface.encouraged_ad_strategy_buad_switch == 1 && _adBURewardUnity.isInterstitialLoaded)
+            else if (m_hlInterface.encouraged_ad_strategy_buad_switch == 1 && _adBUReward.isInterstitialLoaded)
             {
-                _targetAdEncouragedInterstitial = _adBURewardUnity;
+                _targetAdEncouragedInterstitial = _adBUReward;
             }
             return _targetAdEncouragedInterstitial != null ? _targetAdEncouragedInterstitial.isInterstitialLoaded : false;
         }
@@ -670,8 +670,8 @@ public class AdManager : SingletonMonoBehaviour<AdManager>
         _adBUSpash.Init(hlInterface.ctrl_bu_splash_id);
         _adBUVideo = new AdBUVideoImplemention();
         _adBUVideo.Init(hlInterface.ctrl_bu_videoad_id);
-        _adBURewardUnity = new AdBURewardImplemention();
-        _adBURewardUnity.Init(hlInterface.ctrl_bu_rewardad_id);
+        _adBUReward = new AdBURewardImplemention();
+        _adBUReward.Init(hlInterface.ctrl_bu_rewardad_id);
         // BU close events come through the static AdBUManager; a repeated config callback takes
         // its handlers off first, so each is added once, and OnDestroy takes them off.
         AdBUManager.onInterstitialClosed -= HandleonInterstitialClosed;
